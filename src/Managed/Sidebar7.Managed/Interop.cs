@@ -21,7 +21,7 @@ namespace Sidebar7
 
 
     [DllImport(NativeDLL32, CharSet = CharSet.Unicode)]
-    private static extern bool CreateNative32(LocalizedProc Proc2, string GadgetPath, int SidebarWidth, int TopSpace);
+    private static extern bool CreateNative32(LocalizedProc Proc, string GadgetPath, int SidebarWidth, int TopSpace);
     [DllImport(NativeDLL32)]
     private static extern void ReleaseNative32();
     [DllImport(NativeDLL32)]
@@ -29,7 +29,7 @@ namespace Sidebar7
 
 
     [DllImport(NativeDLL64, CharSet = CharSet.Unicode)]
-    private static extern bool CreateNative64(LocalizedProc Proc2, string GadgetPath, int SidebarWidth, int TopSpace);
+    private static extern bool CreateNative64(LocalizedProc Proc, string GadgetPath, int SidebarWidth, int TopSpace);
     [DllImport(NativeDLL64)]
     private static extern void ReleaseNative64();
     [DllImport(NativeDLL64)]
