@@ -92,7 +92,7 @@ namespace Sidebar7
 
       try
       {
-        Result = (string)(jsLocalized.GetType()).InvokeMember("", System.Reflection.BindingFlags.InvokeMethod, null, jsLocalized, new object[1] { Name });
+        Result = (string)jsLocalized.GetType().InvokeMember("", System.Reflection.BindingFlags.InvokeMethod, null, jsLocalized, new object[] { Name });
       }
       catch (Exception jsExc)
       {
@@ -101,7 +101,7 @@ namespace Sidebar7
 
       if (Result != null)
       {
-        System.Runtime.InteropServices.Marshal.Copy(Result.ToCharArray(), 0, Local, Math.Min(Result.Length, 1023));
+        Marshal.Copy(Result.ToCharArray(), 0, Local, Math.Min(Result.Length, 1023));
       }
     }
   }
